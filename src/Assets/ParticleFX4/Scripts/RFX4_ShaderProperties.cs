@@ -1,0 +1,10 @@
+public enum RFX4_ShaderProperties {
+    _TintColor,
+    _Cutoff,
+	_Color,
+    _EmissionColor,
+	_MaskPow,
+	_Cutout,
+	_Speed,
+    _BumpAmt
+}
