@@ -11,6 +11,8 @@ public class packet : MonoBehaviour
     public enum Cmd
     {
         _LOGIN_REQ = 1001,
+        _TOP_REQ = 1002,
+        _VERSION_REQ = 1003,
         TEST = 9999,
     }
 
