@@ -90,8 +90,10 @@ public class JobTests : GameTest
         server.Answer(Login("Bob", 5000));
         Start();
         Round();
-        Do("wait 40");
-        Assert.Equal("Score分數\n0", game.EndPanel_Score.text);
+        Do("wait 29");
+        Assert.Equal("1", game.sectext.text);
+        Correct(); // the time runs out while the score counts up
+        Assert.Equal("Score分數\n1100", game.EndPanel_Score.text);
         Assert.Equal("Your D Rank你的日排名\n2", game.EndPanel_RankD.text);
         Assert.Equal("Your W Rank你的週排名\n2", game.EndPanel_RankW.text);
 

@@ -497,7 +497,7 @@ public class GameController : MonoBehaviour
         EndPanel_RankD.text = "Obtaining取得中...";
         EndPanel_RankW.text = "Obtaining取得中...";
 
-        net.instance.Login(int.Parse(scoretext.text), Player.Name, RefreshDWRank);
+        net.instance.Login(score, Player.Name, RefreshDWRank);
 
         instance.EndPanel.SetActive(true);
         EndPanel.transform.localScale = new Vector3(0, 0, 0);
