@@ -222,7 +222,7 @@ namespace UnityEngine
     // The player: starts a scene, then runs it frame by frame in simulated time.
     public static class Engine
     {
-        public const int frameMs = 20;
+        private const int frameMs = 20;
         internal static long time;
         internal static int frameCount;
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
