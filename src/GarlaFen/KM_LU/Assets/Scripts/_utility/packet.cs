@@ -25,7 +25,7 @@ public class packet : MonoBehaviour
     {
         public Login_req()
         {
-            cmd = 1001;
+            cmd = (int)Cmd._LOGIN_REQ;
         }
 
         public string BuildLogin(string _udid, string _score, string _country)
