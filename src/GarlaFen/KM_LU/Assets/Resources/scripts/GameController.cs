@@ -266,7 +266,7 @@ public class GameController : MonoBehaviour
         img.transform.localScale = new Vector3(1, 1, 1);
         // 添加出現動畫
         img.color = new Color(img.color.r, img.color.g, img.color.b, 0f);
-        Tweener t = img.DOFade(1f, 1f).SetLoops(1);
+        img.DOFade(1f, 1f).SetLoops(1);
         ShowTreasureLift();
     }
 
@@ -438,7 +438,7 @@ public class GameController : MonoBehaviour
 
     public void ShowTouchWave()
     {
-        Tweener t = img.DOFade(0f, 1f).SetLoops(1);
+        img.DOFade(0f, 1f).SetLoops(1);
         int index = UnityEngine.Random.Range(0, killeff.Length);
         GameObject go = GameObject.Instantiate(killeff[index]);
         go.SetActive(true);
@@ -472,8 +472,8 @@ public class GameController : MonoBehaviour
 
     private IEnumerator _ShowRescuee(GameObject obj)
     {
-        Tweener t1 = img.DOFade(0f, 1f).SetLoops(1);
-        Tweener t2 = img.transform.DOScale(3f, 1f).SetLoops(1);
+        img.DOFade(0f, 1f).SetLoops(1);
+        img.transform.DOScale(3f, 1f).SetLoops(1);
         yield return new WaitForSeconds(1f);
         Destroy(obj);
 
@@ -586,9 +586,6 @@ public class GameController : MonoBehaviour
     public void BonusOK() //do next-step.
     {
         admobdemo.instance.hidebanner();
-
-        int dcount;
-        dcount = int.Parse(sectext.text);
 
         if (SecCo != null)
         {
