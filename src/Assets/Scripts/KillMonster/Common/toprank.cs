@@ -139,20 +139,20 @@ public class toprank : MonoBehaviour
     public void Refresh(string type)
     {
         SaveTopData();
-        List<TopData> TopData = null;
+        List<TopData> topdata = null;
 
         switch (type)
         {
             case "day": 
-                TopData = TopDay; 
+                topdata = TopDay; 
                 Title.text = "DailyTop日排行榜"; 
                 break; 
             case "week": 
-                TopData = TopWeek; 
+                topdata = TopWeek; 
                 Title.text = "WeekTop週排行榜"; 
                 break; 
             case "month": 
-                TopData = TopMonth; 
+                topdata = TopMonth; 
                 Title.text = "MonthTop月排行榜"; 
                 break;
         }
@@ -162,25 +162,25 @@ public class toprank : MonoBehaviour
         {
             GameObject.Destroy(child.gameObject);
         }
-        for (int i = 0; i < TopData.Count; i++)
+        for (int i = 0; i < topdata.Count; i++)
         {
             GameObject newitem = GameObject.Instantiate(RankItem);
             Transform item = newitem.transform; //取位置
-            RectTransform itemregt = newitem.GetComponent<RectTransform>(); // 取大小
+            RectTransform itemrect = newitem.GetComponent<RectTransform>(); // 取大小
             item.SetParent(ScrollContent); //直接拉到content下位置
-            itemregt.sizeDelta = new Vector3(1, 1, 1);
-            itemregt.localScale = new Vector3(1, 1, 1);
-            itemregt.localPosition = new Vector3(0, 0, 0);
+            itemrect.sizeDelta = new Vector3(1, 1, 1);
+            itemrect.localScale = new Vector3(1, 1, 1);
+            itemrect.localPosition = new Vector3(0, 0, 0);
             //抓物件
             Text txtno = item.Find("no/text").GetComponent<Text>(); 
             Text txtscore = item.Find("score/text").GetComponent<Text>(); 
             Text txtname = item.Find("name/text").GetComponent<Text>(); 
             Text txtcountry = item.Find("country/text").GetComponent<Text>(); 
             //依資料幾筆做掛上
-            txtno.text = TopData[i].no; 
-            txtscore.text = TopData[i].score.ToString(); 
-            txtname.text = TopData[i].name; 
-            txtcountry.text = TopData[i].country; 
+            txtno.text = topdata[i].no; 
+            txtscore.text = topdata[i].score; 
+            txtname.text = topdata[i].name; 
+            txtcountry.text = topdata[i].country; 
         }
     }
     #endregion
