@@ -552,7 +552,6 @@ public class GameController : MonoBehaviour
     {
         soundmgr.instance.PlaySoundStartGameBtn();
 
-        //guard UX:
         if (!CheckInternet())
         {
             return;
